@@ -22,8 +22,11 @@ namespace Eco.Gameplay.Skills
 
 namespace Eco.Gameplay.DynamicValues
 {
-    /// <summary>A value that starts at Value and is scaled by a skill and its talents.</summary>
-    public record DynamicValue(float Value, Type Skill, params Type[] Talents);
+    /// <summary>A value that starts at Value and is scaled by a skill and its talents; a craft time keeps the recipe it is for.</summary>
+    public record DynamicValue(float Value, Type Skill, params Type[] Talents)
+    {
+        public Type Recipe { get; init; }
+    }
 }
 
 namespace Eco.Gameplay.Items
@@ -75,7 +78,7 @@ namespace Eco.Gameplay.Items
 
         public static DynamicValue CreateLaborInCaloriesValue(float calories, Type skill) => new(calories, skill);
 
-        public static DynamicValue CreateCraftTimeValue(Type recipeType, float minutes, Type skill, params Type[] talents) => new(minutes, skill, talents);
+        public static DynamicValue CreateCraftTimeValue(Type recipeType, float minutes, Type skill, params Type[] talents) => new(minutes, skill, talents) { Recipe = recipeType };
 
         public void Initialize(LocString displayName, Type recipeType) => this.DisplayName = displayName;
     }

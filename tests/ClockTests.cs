@@ -154,6 +154,7 @@ public class ClockTests
             var made = Assert.Single(recipe.Items);
             Assert.Equal((product, 1), (made.Item, made.Quantity));
             Assert.Equal((200f, 10f, 5f), (family.LaborInCalories.Value, family.ExperienceOnCraft, family.CraftMinutes.Value));
+            Assert.Equal(family.GetType(), family.CraftMinutes.Recipe);
         }
     }
 }

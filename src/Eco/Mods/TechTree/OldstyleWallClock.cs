@@ -202,8 +202,7 @@ namespace Eco.Mods.TechTree
 
             this.LaborInCalories = CreateLaborInCaloriesValue(200, typeof(BasicEngineeringSkill));
             this.ExperienceOnCraft = 10;
-            // The craft time is keyed to the oldstyle clock's recipe type, not this recipe's type.
-            this.CraftMinutes = CreateCraftTimeValue(typeof(WM_OldstyleClockRecipe), 5, typeof(BasicEngineeringSkill), typeof(BasicEngineeringFocusedSpeedTalent), typeof(BasicEngineeringParallelSpeedTalent));
+            this.CraftMinutes = CreateCraftTimeValue(typeof(WM_WallClockRecipe), 5, typeof(BasicEngineeringSkill), typeof(BasicEngineeringFocusedSpeedTalent), typeof(BasicEngineeringParallelSpeedTalent));
 
             this.Initialize(Localizer.DoStr("Simple Wall Clock"), typeof(WM_WallClockRecipe));
             // Makes the recipe craftable at the machinist table.
