@@ -23,7 +23,7 @@ namespace WiseClocks
         private static DateTime dt;
         public static void Init()
         {
-            stopwatch = new System.Diagnostics.Stopwatch();
+            stopwatch = new Stopwatch();
             worldTime = new float[3];
             stopwatch.Start();
         }
@@ -51,7 +51,7 @@ namespace WiseClocks
             // The offset may be fractional, so a +5.5 zone shifts by five and a half hours.
             dt = DateTime.UtcNow.AddHours(timezoneOffset);
             float hour = dt.Hour;
-            rt[0] = (float)hour;
+            rt[0] = hour;
             rt[1] = (float)dt.Minute / 60;
             if (dt.Hour > 12)
             {
